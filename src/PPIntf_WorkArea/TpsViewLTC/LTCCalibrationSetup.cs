@@ -9,12 +9,10 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 
   using DRAVEVIO.Robotics;
   using DRAVEVIO.Robotics.Controllers;
-  using DRAVEVIO.Robotics.Controllers.Discover;
   using DRAVEVIO.Robotics.Controllers.ConfigurationDomain;
   using DRAVEVIO.Robotics.Controllers.FileSystemDomain;
   using DRAVEVIO.Robotics.Controllers.IOSystemDomain;
   using DRAVEVIO.Robotics.Controllers.MotionDomain;
-  using DRAVEVIO.Robotics.Controllers.ProcessDomain;
   using DRAVEVIO.Robotics.Controllers.RapidDomain;
   using DRAVEVIO.Robotics.Controllers.Diagnostics;
   using DRAVEVIO.Robotics.Taf.Base;

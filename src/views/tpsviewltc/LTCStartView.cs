@@ -263,7 +263,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 						Orient d2 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Oframe.Rot;
 						if(d2.ToString().Equals("[1,0,0,0]"))
 						{
-							Orient d3 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Uframe.Rot;
+							Pos d3 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Uframe.Trans;
 							if(d3.ToString().Equals("[0,0,0]"))
 							{
 								Orient d4 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Uframe.Rot;
@@ -553,7 +553,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 								Orient d2 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Oframe.Rot;
 								if(d2.ToString().Equals("[1,0,0,0]"))
 								{
-									Orient d3 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Uframe.Rot;
+									Pos d3 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Uframe.Trans;
 									if(d3.ToString().Equals("[0,0,0]"))
 									{
 										Orient d4 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Uframe.Rot;
