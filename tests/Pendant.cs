@@ -134,7 +134,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 					return;
 				}
 			}
-			Assert.True(false, "no row " + string.Join(" ", columns));
+			Assert.Fail("no row " + string.Join(" ", columns));
 		}
 
 		public static string[][] Rows(ListView list)
