@@ -1,6 +1,6 @@
+using System;
 using System.IO;
 using System.Text;
-using DRAVEVIO.Robotics.Tps.Windows.Forms;
 using DRAVEVIO.Robotics.Controllers;
 using DRAVEVIO.Robotics.Controllers.FileSystemDomain;
 using DRAVEVIO.Robotics.Controllers.RapidDomain;
@@ -8,15 +8,93 @@ using DRAVEVIO.Robotics.Controllers.RapidDomain;
 namespace DRAVEVIO.Robotics.Processes.LTC
 {
 	/// <summary>
-	/// View that defines a new sensor or changes one (its behaviour is written by its own issue).
+	/// View that defines a new sensor (SENSOR_PHYSICAL) or changes one.
 	/// </summary>
-	public class LTCDefineSensor : TpsForm
+	public class LTCDefineSensor : LTCParameterListView
 	{
 		private static string TMP_DATA_MODULE_PATH = "/Temp/LTC__tmpdata.sys";
 
-		public LTCDefineSensor() { }
+		private static readonly string[] ATTRIBUTES = { "Task", "SensorType", "DeviceName", "RobTool", "UsedForTracking", "LeftLapJoint", "RightLapJoint", "ButtJoint" };
+		private static readonly string[] TEXT_KEYS = { "LTC_DETAILS_TASK", "LTC_DETAILS_SENSTYPE", "LTC_DETAILS_DEVNAME", "LTC_DETAILS_ROBTOOL", "LTC_DEFSENSOR_USEDFORTRACKING", "LTC_DETAILS_LEFTLAPJOINT", "LTC_DETAILS_RIGHTLAPJOINT", "LTC_DETAILS_BUTTJOINT" };
 
-		public LTCDefineSensor(string sensorName, bool createNew) { }
+		private string _sensorName;
+		private bool _createNew;
+
+		public LTCDefineSensor() : this(null, true) { }
+
+		public LTCDefineSensor(string sensorName, bool createNew)
+		{
+			_sensorName = sensorName;
+			_createNew = createNew;
+			if (createNew)
+			{
+				Text = _tpsRm.GetString("LTC_DEFSENSOR_NEWTITLE");
+				AddParameter(null, "LTC_DEFSENSOR_NAME", "", "");
+			}
+			else
+			{
+				Text = _tpsRm.GetString("LTC_DEFSENSOR_TITLE");
+				_nameLabel.Title = _tpsRm.GetString("LTC_DETAILS_SENSORNAME") + sensorName;
+			}
+			AddParameters("SENSOR_PHYSICAL", sensorName, ATTRIBUTES, TEXT_KEYS, null);
+		}
+
+		protected override bool Save()
+		{
+			string name = _createNew ? ValueOf(null) : _sensorName;
+			string task = ValueOf("Task");
+			string sensorType = ValueOf("SensorType");
+			if (_createNew)
+			{
+				if (name.Length == 0)
+				{
+					return Refuse(_tpsRm.GetString("LTC_DEFSENSOR_ERRNONAME"));
+				}
+				if (name.Length > LTCStartView.MAX_LENGTH_OF_SENSOR_NAME)
+				{
+					return Refuse(string.Format(_tpsRm.GetString("LTC_DEFSENSOR_ERRNAMETOOLONG"), LTCStartView.MAX_LENGTH_OF_SENSOR_NAME));
+				}
+				if (ReadValue("SENSOR_PHYSICAL", name, "Task") != null)
+				{
+					return Refuse(string.Format(_tpsRm.GetString("LTC_DEFSENSOR_ERRNAMEEXISTS"), name));
+				}
+			}
+			if (!IsNormalTask(task))
+			{
+				return Refuse(string.Format(_tpsRm.GetString("LTC_DEFSENSOR_ERRTASK"), task));
+			}
+			if (ReadValue("SENSOR_TYPE", sensorType, "Dimensions") == null)
+			{
+				return Refuse(string.Format(_tpsRm.GetString("LTC_DEFSENSOR_ERRSENSORTYPE"), sensorType));
+			}
+
+			if (_createNew)
+			{
+				CreateInstance("SENSOR_PHYSICAL", name);
+			}
+			WriteChangedValues("SENSOR_PHYSICAL", name);
+			if (_createNew)
+			{
+				CreateDataModule(name, task);
+			}
+			return true;
+		}
+
+		private bool IsNormalTask(string taskName)
+		{
+			try
+			{
+				using (Rapid rapid = _ctrl.Rapid)
+				using (Task task = rapid.GetTask(taskName))
+				{
+					return task.TaskType == TaskType.Normal;
+				}
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
 
 		/// <summary>
 		/// Writes the sensor's data module LTC__[sensor]Data, holding the data of each of its calibration IDs,
