@@ -13,21 +13,30 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
 	public static class TpsFont
 	{
-		public static readonly Font Font8 = new Font(FontFamily.GenericSansSerif, 8f);
-		public static readonly Font Font9 = new Font(FontFamily.GenericSansSerif, 9f);
-		public static readonly Font Font10 = new Font(FontFamily.GenericSansSerif, 10f);
-		public static readonly Font Font10b = new Font(FontFamily.GenericSansSerif, 10f, FontStyle.Bold);
-		public static readonly Font Font12 = new Font(FontFamily.GenericSansSerif, 12f);
-		public static readonly Font Font12b = new Font(FontFamily.GenericSansSerif, 12f, FontStyle.Bold);
-		public static readonly Font Font14b = new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold);
-		public static readonly Font Font16 = new Font(FontFamily.GenericSansSerif, 16f);
-		public static readonly Font Font16b = new Font(FontFamily.GenericSansSerif, 16f, FontStyle.Bold);
+		public static readonly Font Font8 = new Font(FontFamily.GenericSansSerif, 8f, GraphicsUnit.Pixel);
+		public static readonly Font Font9 = new Font(FontFamily.GenericSansSerif, 9f, GraphicsUnit.Pixel);
+		public static readonly Font Font10 = new Font(FontFamily.GenericSansSerif, 10f, GraphicsUnit.Pixel);
+		public static readonly Font Font10b = new Font(FontFamily.GenericSansSerif, 10f, FontStyle.Bold, GraphicsUnit.Pixel);
+		public static readonly Font Font12 = new Font(FontFamily.GenericSansSerif, 12f, GraphicsUnit.Pixel);
+		public static readonly Font Font12b = new Font(FontFamily.GenericSansSerif, 12f, FontStyle.Bold, GraphicsUnit.Pixel);
+		public static readonly Font Font14b = new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold, GraphicsUnit.Pixel);
+		public static readonly Font Font16 = new Font(FontFamily.GenericSansSerif, 16f, GraphicsUnit.Pixel);
+		public static readonly Font Font16b = new Font(FontFamily.GenericSansSerif, 16f, FontStyle.Bold, GraphicsUnit.Pixel);
 	}
 
 	public class TextBox : System.Windows.Forms.TextBox
 	{
 		public bool CaretVisible { get; set; }
 		public bool SelectionVisible { get; set; }
+
+		// Wraps the text again at the box's own width once it is shown
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			string text = Text;
+			Text = "";
+			Text = text;
+		}
 	}
 
 	public class TpsLabel : Label

@@ -71,6 +71,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				_commandBar.Controls[0].Dispose();
 			int left = 0, right = Width;
 			foreach (MenuItem item in _mainMenu.MenuItems)
+				if (item.DockToRight)
+					right -= item.Width > 0 ? item.Width : 128;
+			foreach (MenuItem item in _mainMenu.MenuItems)
 			{
 				Button button = new Button();
 				button.Text = item.Text;
@@ -78,8 +81,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				button.Size = new Size(item.Width > 0 ? item.Width : 128, _commandBar.Height);
 				if (item.DockToRight)
 				{
-					right -= button.Width;
 					button.Left = right;
+					right += button.Width;
 				}
 				else
 				{
