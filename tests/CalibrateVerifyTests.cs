@@ -22,9 +22,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 			{
 				TpsForm view = Started(pendant, "LTC_STARTVIEW_MENU_CALIBRATE");
 				Assert.Equal(new[] { "S1", "1" }, new[] { Data("LTC__Tmp_SenName"), Data("LTC__Tmp_CalibID") });
-				using (Controller ctrl = new Controller())
-				using (IOSystem io = ctrl.IOSystem)
-					Assert.Equal(1, io.GetSignal("doLaserOn").Value);
+				Assert.Equal(1, Laser());
 				Robot("1", "Precision", "[0.2,0.3,0.4]", "CalPos", "[0,0,85.5]", "CalPose", "[[1,2,85.5],[1,0,0,0]]");
 				Assert.Contains(Text("LTC_ROUTINEVIEW_STATUS_OK"), Control<TextBox>(view).Text);
 				Press(view, Text("LTC_GENERAL_CLOSE"));
@@ -132,12 +130,8 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 		/// <summary>The columns of the newest post in S1_1's log.</summary>
 		private static string[] NewestPost()
 		{
-			using (Controller ctrl = new Controller())
-			using (DRAVEVIO.Robotics.Controllers.FileSystemDomain.FileSystem fs = ctrl.FileSystem)
-			{
-				string[] lines = File.ReadAllLines(fs.GetEnvironmentVariableValue("HOME") + "/LTC/LTC__S1_1.log");
-				return lines[Array.IndexOf(lines, "log messages") + 2].Split('\t').Select(c => c.Trim()).ToArray();
-			}
+			string[] lines = File.ReadAllLines(HomeFile("LTC__S1_1.log"));
+			return lines[Array.IndexOf(lines, "log messages") + 2].Split('\t').Select(c => c.Trim()).ToArray();
 		}
 	}
 }

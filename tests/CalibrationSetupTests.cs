@@ -46,7 +46,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 
 				Assert.Equal(System.Windows.Forms.DialogResult.OK, setup.DialogResult);
 				Assert.Equal("TRUE", Read("SENSOR_CALIB_ID", "S1_1", "HasBeenSetup"));
-				Assert.Contains("CalibrationSetupPerformed", File.ReadAllText(Home() + "/LTC/LTC__S1_1.log"));
+				Assert.Contains("CalibrationSetupPerformed", File.ReadAllText(HomeFile("LTC__S1_1.log")));
 				Assert.ThrowsAny<Exception>(() => Data("LTC__GUI_Finish"));
 				ListView list = Control<ListView>(pendant.StartView);
 				Assert.Equal(Text("LTC_STARTVIEW_STATUS_NOTCALIBRATED"), Rows(list)[0][3]);
@@ -185,18 +185,5 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 			return Control<TextBox>(setup, t => t.TabIndex == 4).Text;
 		}
 
-		private static float Laser()
-		{
-			using (Controller ctrl = new Controller())
-			using (DRAVEVIO.Robotics.Controllers.IOSystemDomain.IOSystem io = ctrl.IOSystem)
-				return io.GetSignal("doLaserOn").Value;
-		}
-
-		private static string Home()
-		{
-			using (Controller ctrl = new Controller())
-			using (DRAVEVIO.Robotics.Controllers.FileSystemDomain.FileSystem fs = ctrl.FileSystem)
-				return fs.GetEnvironmentVariableValue("HOME");
-		}
 	}
 }

@@ -27,12 +27,6 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 			}
 		}
 
-		private static float Laser()
-		{
-			using (Controller ctrl = new Controller())
-				return ctrl.IOSystem.GetSignal("doLaserOn").Value;
-		}
-
 		[Fact]
 		public void SetSensorOnSwitchesTheSensorsOutputOrSaysWhatIsMissing()
 		{

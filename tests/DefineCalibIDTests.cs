@@ -37,9 +37,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 				Assert.Equal(new[] { "S1", "1", "[0.5,0.5,0.5]", "10", "FALSE" },
 					new[] { "SensorName", "PlateGeometry", "DesiredPrecision", "NumberOfMeasurements", "HasBeenSetup" }.Select(a => Read("SENSOR_CALIB_ID", "S1_2", a)));
 				Assert.Equal("[FALSE,TRUE,\"\",[[500,100,200],[0,0,1,0]],[[0,0,0],[1,0,0,0]]]", Data("LTC__S1_2_Wobj"));
-				using (Controller ctrl = new Controller())
-				using (FileSystem fs = ctrl.FileSystem)
-					Assert.Contains("WobjModified", File.ReadAllText(fs.GetEnvironmentVariableValue("HOME") + "/LTC/LTC__S1_2.log"));
+				Assert.Contains("WobjModified", File.ReadAllText(HomeFile("LTC__S1_2.log")));
 				ListView list = Control<ListView>(view);
 				Assert.Equal(new[] { "S1", "2", "T_ROB1", Text("LTC_STARTVIEW_STATUS_NOSETUP") }, Rows(list).Single());
 				Select(list, "S1", "2");

@@ -50,9 +50,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 
 		private static string LogFile()
 		{
-			using (Controllers.Controller ctrl = new Controllers.Controller())
-			using (Controllers.FileSystemDomain.FileSystem fs = ctrl.FileSystem)
-				return fs.GetEnvironmentVariableValue("HOME") + "/LTC/LTC__S1_1.log";
+			return HomeFile("LTC__S1_1.log");
 		}
 
 		[Fact]

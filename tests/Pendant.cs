@@ -203,6 +203,22 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 			Instance("SENSOR_CALIB_ID", sensor + "_" + n, new[] { "SensorName", sensor, "PlateGeometry", "1", "DesiredPrecision", "[0.5,0.5,0.5]", "NumberOfMeasurements", "10" }.Concat(attributes).ToArray());
 		}
 
+		/// <summary>The laser sensor's output.</summary>
+		public static float Laser()
+		{
+			using (Controller ctrl = new Controller())
+			using (DRAVEVIO.Robotics.Controllers.IOSystemDomain.IOSystem io = ctrl.IOSystem)
+				return io.GetSignal("doLaserOn").Value;
+		}
+
+		/// <summary>The path of a file in the controller's HOME/LTC.</summary>
+		public static string HomeFile(string name)
+		{
+			using (Controller ctrl = new Controller())
+			using (DRAVEVIO.Robotics.Controllers.FileSystemDomain.FileSystem fs = ctrl.FileSystem)
+				return fs.GetEnvironmentVariableValue("HOME") + "/LTC/" + name;
+		}
+
 		/// <summary>Reads a RAPID data of T_ROB1 as text.</summary>
 		public static string Data(string name)
 		{

@@ -23,9 +23,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 
 		private static bool HomeFileExists(string name)
 		{
-			using (Controller ctrl = new Controller())
-			using (FileSystem fs = ctrl.FileSystem)
-				return fs.Exists(fs.GetEnvironmentVariableValue("HOME") + "/LTC/" + name);
+			return File.Exists(HomeFile(name));
 		}
 
 		private static void LoadLTCModule(string name)
