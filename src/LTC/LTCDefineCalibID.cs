@@ -21,6 +21,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 		private string _sensorName;
 		private string _calibID;
 		private string _instanceName;
+		private bool _createNew;
 		// the robot's position taken by ModPos, written to the work object's user frame by OK
 		private bool _wobjModified;
 		private RobTarget _robotPosition;
@@ -30,7 +31,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 			_sensorName = sensorName;
 			_calibID = calibID;
 			_instanceName = sensorName + "_" + calibID;
-			CreateNew = createNew;
+			_createNew = createNew;
 			InitializeComponent();
 			Text = _tpsRm.GetString(createNew ? "LTC_DEFCALIBID_NEWTITLE" : "LTC_DEFCALIBID_TITLE");
 			_nameLabel.Title = _tpsRm.GetString("LTC_DETAILS_SENSORNAME") + sensorName + "   " + _tpsRm.GetString("LTC_DETAILS_CALIBID") + calibID;
@@ -40,7 +41,10 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 
 		public LTCDefineCalibID(string sensorName, bool createNew, int calibID) : this(sensorName, createNew, calibID.ToString()) { }
 
-		public bool CreateNew { get; private set; }
+		public bool CreateNew
+		{
+			get { return _createNew; }
+		}
 
 		protected override bool Save()
 		{

@@ -136,16 +136,6 @@ namespace DRAVEVIO.Robotics.Controllers.RapidDomain
             }
         }
 
-        public Module[] GetModules()
-        {
-            lock (State.Lock)
-            {
-                var list = new List<Module>();
-                foreach (ModuleState m in _task.Modules) list.Add(new Module(m));
-                return list.ToArray();
-            }
-        }
-
         /// <summary>Loads a .sys module file; Replace replaces a loaded module of that name, Add refuses it.</summary>
         public void LoadModuleFromFile(string path, RapidLoadMode mode)
         {
@@ -189,8 +179,6 @@ namespace DRAVEVIO.Robotics.Controllers.RapidDomain
         private readonly ModuleState _module;
 
         internal Module(ModuleState module) { _module = module; }
-
-        public string Name { get { return _module.Name; } }
 
         /// <summary>Unloads the module from its task.</summary>
         public void Delete()

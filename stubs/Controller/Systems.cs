@@ -69,8 +69,6 @@ namespace DRAVEVIO.Robotics.Controllers.MotionDomain
     {
         internal MechanicalUnit() { }
 
-        public string Name { get { lock (State.Lock) return State.Unit.Name; } }
-
         /// <summary>The name of the unit's task.</summary>
         public string Task { get { lock (State.Lock) return State.Unit.Task; } }
 
@@ -93,19 +91,14 @@ namespace DRAVEVIO.Robotics.Controllers.MotionDomain
         }
 
         /// <summary>The TCP: in world for World and Base (base = world here), in the active work object
-        /// (read from the unit's task; wobj0 is the world) for WorkObject, the tool's origin for Tool.</summary>
+        /// (read from the unit's task; wobj0 is the world) for WorkObject.</summary>
         public RobTarget GetPosition(CoordinateSystemType cs)
         {
             Pose pose;
             lock (State.Lock)
             {
                 pose = State.Unit.WorldPose;
-                if (cs == CoordinateSystemType.Tool)
-                {
-                    pose = new Pose();
-                    pose.Rot.Q1 = 1;
-                }
-                else if (cs == CoordinateSystemType.WorkObject)
+                if (cs == CoordinateSystemType.WorkObject)
                 {
                     WobjData wobj = FindWobj(State.Unit.Task, State.Unit.WorkObject);
                     pose = Frames.Relative(Frames.Compose(wobj.Uframe, wobj.Oframe), pose);
@@ -224,8 +217,6 @@ namespace DRAVEVIO.Robotics.Controllers.IOSystemDomain
 
         internal Signal(SignalState signal) { _signal = signal; }
 
-        public string Name { get { return _signal.Name; } }
-
         public float Value
         {
             get { lock (State.Lock) return _signal.Value; }
@@ -236,8 +227,5 @@ namespace DRAVEVIO.Robotics.Controllers.IOSystemDomain
     public class DigitalSignal : Signal
     {
         internal DigitalSignal(SignalState signal) : base(signal) { }
-
-        public void Set() { Value = 1; }
-        public void Reset() { Value = 0; }
     }
 }

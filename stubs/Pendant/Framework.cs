@@ -18,10 +18,7 @@ namespace DRAVEVIO.Robotics.Tps.Taf
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class TacAttribute : Attribute
 	{
-		public TacAttribute(TacContainerType containerType, string name, string image) { ContainerType = containerType; Name = name; Image = image; }
-		public TacContainerType ContainerType { get; private set; }
-		public string Name { get; private set; }
-		public string Image { get; private set; }
+		public TacAttribute(TacContainerType containerType, string name, string image) { }
 	}
 
 	/// <summary>Tells the start panel what to show and which assembly and type to create.</summary>
