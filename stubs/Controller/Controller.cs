@@ -90,7 +90,6 @@ namespace DRAVEVIO.Robotics.Controllers
     /// <summary>The active mechanical unit's settings and the robot's TCP.</summary>
     internal class UnitState
     {
-        public string Name;
         public string Task;
         public string Tool = "tool0";
         public string WorkObject = "wobj0";
@@ -160,10 +159,10 @@ namespace DRAVEVIO.Robotics.Controllers
                         CfgTypeData groups = FindType(config, "SYS", "MECHANICAL_UNIT_GROUP");
                         CfgInstanceData g = (group == null || groups == null) ? null : groups.Find(group);
                         if (unit == null && g != null && !string.IsNullOrEmpty(g.Get("Robot")))
-                            unit = new UnitState { Name = g.Get("Robot"), Task = t.Name };
+                            unit = new UnitState { Task = t.Name };
                     }
                 }
-                if (unit == null) unit = new UnitState { Name = "ROB_1", Task = tasks.Count > 0 ? tasks[0].Name : "T_ROB1" };
+                if (unit == null) unit = new UnitState { Task = tasks.Count > 0 ? tasks[0].Name : "T_ROB1" };
                 unit.WorldPose = new Pose();
                 unit.WorldPose.FillFromString("[[800,0,1000],[0,0,1,0]]");
 
@@ -171,7 +170,7 @@ namespace DRAVEVIO.Robotics.Controllers
                 CfgTypeData eio = FindType(config, "EIO", "EIO_SIGNAL");
                 if (eio != null)
                     foreach (CfgInstanceData i in eio.Instances)
-                        signals[i.Name] = new SignalState { Name = i.Name, Type = (i.Get("SignalType") ?? "DO").ToUpperInvariant() };
+                        signals[i.Name] = new SignalState { Type = (i.Get("SignalType") ?? "DO").ToUpperInvariant() };
 
                 Folder = folder;
                 Config = config;

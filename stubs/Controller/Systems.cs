@@ -190,7 +190,6 @@ namespace DRAVEVIO.Robotics.Controllers.IOSystemDomain
 {
     internal class SignalState
     {
-        public string Name;
         public string Type;     // DO, DI, AO, AI, GO, GI
         public float Value;
     }
