@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using DRAVEVIO.Robotics.Controllers;
 using DRAVEVIO.Robotics.Controllers.MotionDomain;
 using DRAVEVIO.Robotics.Controllers.RapidDomain;
+using DRAVEVIO.Robotics.Dcl.Cfg;
 using DRAVEVIO.Robotics.Tps.Windows.Forms;
 using Xunit;
 using static DRAVEVIO.Robotics.Processes.LTC.Tests.Pendant;
@@ -29,6 +31,9 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 				Assert.NotSame(slow, Assert.IsType<System.Drawing.Bitmap>(Control<PictureBox>(setup).Image));
 				ModPos(setup, 220);
 				Assert.StartsWith("4/7", Title(setup));
+				VirtualController.SetExecutionStatus(ExecutionStatus.Running);
+				Pump();
+				Assert.StartsWith(Text("LTC_CALSETUP_RAPIDRUNNING"), Control<TextBox>(setup, t => t.TabIndex == 5).Text);
 				Robot("LTC__GUI_Finish", "99");
 				Robot("LTC__GUI_Finish", "1");
 				Assert.StartsWith("5/7", Title(setup));
@@ -75,6 +80,31 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 				Assert.Equal(string.Format(Text(upper), joint), Upper(setup));
 				Assert.False(IsEnabled(setup, Text("LTC_GENERAL_FINISH")));
 				Assert.Equal("0", Read("SENSOR_CALIB_ID", "S1_1", "LookAhead"));
+			}
+		}
+
+		[Fact]
+		public void FinishThatCannotSaveSaysSoInRedAndLogsAFailure()
+		{
+			using (Pendant pendant = new Pendant())
+			{
+				LTCCalibrationSetup setup = Open(pendant, "1", true);
+				Skip(setup, 3);
+				Robot("LTC__GUI_Finish", "1");
+				Press(setup, Text("LTC_GENERAL_YES"));
+				Robot("LTC__Tmp_SearchJointsResult", "3");
+				Robot("LTC__GUI_Finish", "1");
+				using (Cfg cfg = new Cfg())
+				using (CfgDomain proc = new CfgDomain(cfg.Domains.First(d => d.ConfigUrl.EndsWith("/PROC"))))
+				using (CfgType calibIDs = new CfgType(proc.Types.First(t => t.Name == "SENSOR_CALIB_ID")))
+					LTCCommonService.DeleteCfgInstance(calibIDs, "S1_1");
+				Press(setup, Text("LTC_GENERAL_FINISH"));
+
+				Assert.Equal(Text("LTC_CALSETUP_MODEFINISHED_SAVEDATAFAILED_UPPER"), Upper(setup));
+				Assert.Equal(System.Drawing.Color.Red, Control<TextBox>(setup, t => t.TabIndex == 4).ForeColor);
+				string log = File.ReadAllText(HomeFile("LTC__S1_1.log"));
+				Assert.Contains("CalibrationSetupFailed", log);
+				Assert.DoesNotContain("CalibrationSetupPerformed", log);
 			}
 		}
 

@@ -64,6 +64,25 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 			}
 		}
 
+		[Fact]
+		public void ModPosTakesTheSensorsTaskAndToolWhateverTheirCase()
+		{
+			using (Pendant pendant = new Pendant())
+			{
+				Sensor("S1", "Task", "t_rob1", "RobTool", "TLASER");
+				CalibID("S1", 1);
+				LTCStartView view = pendant.Start();
+				Select(Control<ListView>(view), "S1", "1");
+				Press(view, "Calib ID", "Define");
+				UseTool("tLaser");
+				LTCDefineCalibID define = pendant.View<LTCDefineCalibID>();
+				Press(define, Text("LTC_DEFCALIBID_MODPOSMENUITEM"));
+				Assert.Empty(Boxes);
+				Press(define, "OK");
+				Assert.NotEqual(UndefinedWobj, Data("LTC__S1_1_Wobj"));
+			}
+		}
+
 		/// <summary>A refused ModPos takes no position (OK still creates the calib ID); a refused value writes nothing.</summary>
 		[Theory]
 		[InlineData("T_ROB2", "tLaser", "10", "[0.5,0.5,0.5]", "LTC_DEFCALIBID_MODPOS_WRONGTASKMSG", "T_ROB1")]

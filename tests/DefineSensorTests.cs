@@ -52,6 +52,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 		[Theory]
 		[InlineData("", "T_ROB1", "LaserScan3D", "LTC_DEFSENSOR_ERRNONAME", "")]
 		[InlineData("WeldingLaser15x", "T_ROB1", "LaserScan3D", "LTC_DEFSENSOR_ERRNAMETOOLONG", "14")]
+		[InlineData("Laser 1", "T_ROB1", "LaserScan3D", "LTC_DEFSENSOR_ERRNAMECHARS", "Laser 1")]
 		[InlineData("S1", "T_ROB1", "LaserScan3D", "LTC_DEFSENSOR_ERRNAMEEXISTS", "S1")]
 		[InlineData("S2", "T_NONE", "LaserScan3D", "LTC_DEFSENSOR_ERRTASK", "T_NONE")]
 		[InlineData("S2", "T_ROB1", "Laser9", "LTC_DEFSENSOR_ERRSENSORTYPE", "Laser9")]

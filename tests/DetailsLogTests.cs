@@ -1,8 +1,11 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
 using DRAVEVIO.Robotics.Tps.Windows.Forms;
 using Xunit;
 using static DRAVEVIO.Robotics.Processes.LTC.Tests.Pendant;
@@ -139,6 +142,33 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 		}
 
 		[Fact]
+		public void DatesAPostToTheMillisecondWhateverTheCulture()
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+			try
+			{
+				using (Pendant pendant = new Pendant())
+				{
+					DateTime before = DateTime.Now.AddSeconds(-1);
+					Log(LTCLog.LogType.CalibrationPerformed, "Calibration");
+					LTCStartView view = Open(pendant);
+					Action(view, "LTC_STARTVIEW_MENU_SHOWLOG");
+					LTCLog log = pendant.View<LTCLog>();
+					ListView list = Control<ListView>(log);
+					Assert.InRange(DateTime.ParseExact(Rows(list)[0][1], "MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture), before, DateTime.Now);
+					Tap(list, 0);
+					Tap(list, 0);
+					Assert.Matches("Date: " + Regex.Escape(Rows(list)[0][1]) + @":\d{3} ", Control<TextBox>(log).Text);
+				}
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
 		public void WritesTheLogOnTheControllerThroughTemp()
 		{
 			using (new Pendant())
@@ -207,6 +237,28 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 		}
 
 		[Fact]
+		public void LoadingThatFailsLogsNoLoad()
+		{
+			using (Pendant pendant = new Pendant())
+			{
+				Log(LTCLog.LogType.CalibrationPerformed, "Old");
+				LTCStartView view = Open(pendant);
+				Action(view, "LTC_STARTVIEW_MENU_LOADOLDCALIBRATION");
+				LTCLoadOldCalibration load = pendant.View<LTCLoadOldCalibration>();
+				Control<ListView>(load).SelectedIndex = 0;
+				Press(load, Text("LTC_GENERAL_OK"));
+				using (DRAVEVIO.Robotics.Controllers.Controller ctrl = new DRAVEVIO.Robotics.Controllers.Controller())
+				using (DRAVEVIO.Robotics.Controllers.RapidDomain.Rapid rapid = ctrl.Rapid)
+				using (DRAVEVIO.Robotics.Controllers.RapidDomain.Task task = rapid.GetTask("T_ROB1"))
+					task.GetModule("LTC__S1Data").Delete();
+				Answer("OK");
+				Assert.Equal(Text("LTC_LOADCAL_FAILED_TXT"), Answer("OK"));
+				Assert.Equal(Text("LTC_LOADCAL_RAPIDVARSFAILED"), Answer("OK"));
+				Assert.DoesNotContain("OldCalibrationLoaded", File.ReadAllText(LogFile()));
+			}
+		}
+
+		[Fact]
 		public void TruncateDecimalsCutsEveryNumberWithoutRounding()
 		{
 			Assert.Equal("12.34", LTCCommonService.TruncateDecimals("12.34567", 2));
@@ -243,9 +295,9 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 				ListView list = Control<ListView>(log);
 				Assert.Equal(10, list.Items.Count);
 				Press(log, Text("LTC_LOG_FILTER"), Text("LTC_LOG_FILTER_CALIBRATIONS"));
-				Assert.Equal(new[] { "CalibrationAborted", "CalibrationPerformed" }, Titles(list));
+				Assert.Equal(new[] { "CalibrationAborted", "CalibrationFailed", "CalibrationPerformed" }, Titles(list));
 				Press(log, Text("LTC_LOG_FILTER"), Text("LTC_LOG_FILTER_VERIFICATIONS"));
-				Assert.Equal(new[] { "VerificationPerformed" }, Titles(list));
+				Assert.Equal(new[] { "VerificationFailed", "VerificationPerformed" }, Titles(list));
 			}
 		}
 

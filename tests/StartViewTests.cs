@@ -51,6 +51,37 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 		}
 
 		[Fact]
+		public void ListsAOneLetterSensorAndPassesOverAnIllegalCalibIDName()
+		{
+			using (Pendant pendant = new Pendant())
+			{
+				Instance("SENSOR_CALIB_ID", "Laser1", "SensorName", "Laser");
+				Sensor("A");
+				CalibID("A", 1);
+				ListView list = Control<ListView>(pendant.Start());
+				Assert.Equal(string.Format(Text("LTC_STARTVIEW_ILLEGALCALIBIDNAME"), "Laser1"), Answer("OK"));
+				Assert.Equal(new[] { "A", "1" }, Rows(list).Single().Take(2));
+			}
+		}
+
+		[Fact]
+		public void ListsTheCalibIDsOfASensorInTheirOrder()
+		{
+			using (Pendant pendant = new Pendant())
+			{
+				string[] sensors = { "A", "B", "C", "D", "E", "F", "G" };
+				foreach (string sensor in sensors)
+				{
+					Sensor(sensor);
+					for (int n = 1; n <= 3; n++)
+						CalibID(sensor, n);
+				}
+				ListView list = Control<ListView>(pendant.Start());
+				Assert.Equal(sensors.SelectMany(s => new[] { s + "1", s + "2", s + "3" }), Rows(list).Select(r => r[0] + r[1]));
+			}
+		}
+
+		[Fact]
 		public void MenusFollowTheSelectionAndRefreshRereads()
 		{
 			using (Pendant pendant = new Pendant())

@@ -106,12 +106,12 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 			using (MotionSystem motSys = _ctrl.MotionSystem)
 			using (MechanicalUnit mecU = motSys.GetActiveMechanicalUnit())
 			{
-				if (mecU.Task != task)
+				if (!string.Equals(mecU.Task, task, StringComparison.OrdinalIgnoreCase))
 				{
 					GTPUMessageBox.Show(this, null, string.Format(_tpsRm.GetString("LTC_DEFCALIBID_MODPOS_WRONGTASKMSG"), task), _tpsRm.GetString("LTC_DEFCALIBID_MODPOS_ERROR"), MessageBoxIcon.Stop, MessageBoxButtons.OK);
 					return;
 				}
-				if (mecU.Tool != tool)
+				if (!string.Equals(mecU.Tool, tool, StringComparison.OrdinalIgnoreCase))
 				{
 					GTPUMessageBox.Show(this, null, string.Format(_tpsRm.GetString("LTC_DEFCALIBID_MODPOS_WRONGTOOLMSG"), tool), _tpsRm.GetString("LTC_DEFCALIBID_MODPOS_ERROR"), MessageBoxIcon.Stop, MessageBoxButtons.OK);
 					return;

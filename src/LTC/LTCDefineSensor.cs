@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using DRAVEVIO.Robotics.Controllers;
 using DRAVEVIO.Robotics.Controllers.FileSystemDomain;
 using DRAVEVIO.Robotics.Controllers.RapidDomain;
@@ -53,6 +54,10 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 				if (name.Length > LTCStartView.MAX_LENGTH_OF_SENSOR_NAME)
 				{
 					return Refuse(string.Format(_tpsRm.GetString("LTC_DEFSENSOR_ERRNAMETOOLONG"), LTCStartView.MAX_LENGTH_OF_SENSOR_NAME));
+				}
+				if (!Regex.IsMatch(name, "^[A-Za-z][A-Za-z0-9_]*$"))
+				{
+					return Refuse(string.Format(_tpsRm.GetString("LTC_DEFSENSOR_ERRNAMECHARS"), name));
 				}
 				if (ReadValue("SENSOR_PHYSICAL", name, "Task") != null)
 				{

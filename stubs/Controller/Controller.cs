@@ -116,14 +116,15 @@ namespace DRAVEVIO.Robotics.Controllers
             get { return Path.Combine(Path.GetDirectoryName(typeof(State).Assembly.Location), "system"); }
         }
 
-        /// <summary>Loads the starting state on first use.</summary>
+        /// <summary>Loads a fresh copy of the starting state on first use (or the folder LTC_SYSTEM names).</summary>
         public static void Ensure()
         {
             lock (Lock)
             {
                 if (Folder != null) return;
                 string env = Environment.GetEnvironmentVariable("LTC_SYSTEM");
-                Load(string.IsNullOrEmpty(env) ? PristineFolder : env);
+                if (string.IsNullOrEmpty(env)) VirtualController.Reset();
+                else Load(env);
             }
         }
 

@@ -88,7 +88,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				Target.SelectedText = "";
 			}
 			else if (key == "-")
+			{
+				// the selection or caret stays on the same digits
+				int start = Target.SelectionStart + (Target.Text.StartsWith("-") ? -1 : 1), length = Target.SelectionLength;
 				Target.Text = Target.Text.StartsWith("-") ? Target.Text.Substring(1) : "-" + Target.Text;
+				Target.Select(Math.Max(start, 0), length);
+			}
 			else
 				Target.SelectedText = key == "." ? PointText : key;
 		}
@@ -156,10 +161,15 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			_shown.FullRowSelect = true;
 			_shown.MultiSelect = false;
 			_shown.HideSelection = false;
+			// a row picked in the shown list is already shown selected: the rows are not rebuilt under its click
 			_shown.SelectedIndexChanged += delegate
 			{
-				if (!_showing)
-					SelectedIndex = _shown.SelectedIndices.Count == 0 ? -1 : _shown.SelectedIndices[0];
+				int index = _shown.SelectedIndices.Count == 0 ? -1 : _shown.SelectedIndices[0];
+				if (_showing || index == _selectedIndex)
+					return;
+				_selectedIndex = index;
+				if (SelectedIndexChanged != null)
+					SelectedIndexChanged(this, EventArgs.Empty);
 			};
 			_shown.Click += delegate(object sender, EventArgs e) { OnClick(e); };
 			_shown.DoubleClick += delegate(object sender, EventArgs e) { OnDoubleClick(e); };
@@ -205,13 +215,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		public View View { get; set; }
 		public bool Zoomable { get; set; }
 
-		/// <summary>Orders the rows by the first column, with that column's HeaderSorter.</summary>
+		/// <summary>Orders the rows by the first column, with that column's HeaderSorter; equal rows keep their order.</summary>
 		public void Sort()
 		{
 			List<ListViewItem> rows = new List<ListViewItem>(_items);
 			IComparer sorter = _columns.Count > 0 && _columns[0].HeaderSorter != null ? _columns[0].HeaderSorter : StringComparer.Ordinal;
 			ListViewItem selected = SelectedItem;
-			rows.Sort(delegate(ListViewItem a, ListViewItem b) { return sorter.Compare(a.Text, b.Text); });
+			rows.Sort(delegate(ListViewItem a, ListViewItem b) { int c = sorter.Compare(a.Text, b.Text); return c != 0 ? c : _items.IndexOf(a).CompareTo(_items.IndexOf(b)); });
 			_items.Replace(rows);
 			_selectedIndex = selected == null ? -1 : rows.IndexOf(selected);
 			ShowItems();

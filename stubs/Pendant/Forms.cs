@@ -181,7 +181,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		public DialogResult DialogResult { get; private set; }
 	}
 
-	/// <summary>The pendant's message box: it does not block; the pressed button goes to the callback.</summary>
+	/// <summary>The pendant's message box: the call does not block, the view under it takes no input until it is answered; the pressed button goes to the callback.</summary>
 	public class GTPUMessageBox : Form
 	{
 		private readonly MessageBoxEventHandler _callback;
@@ -191,6 +191,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			_callback = callback;
 			Text = caption;
 			FormBorderStyle = FormBorderStyle.FixedDialog;
+			ControlBox = false;
 			StartPosition = FormStartPosition.Manual;
 			Location = new Point(80, 100);
 			ClientSize = new Size(480, 200);
@@ -227,13 +228,20 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			GTPUMessageBox box = new GTPUMessageBox(callback, text, caption, buttons);
 			Form window = owner == null ? null : owner.FindForm();
 			if (window != null)
+			{
+				// as on the pendant, the views under an open box take no input
 				box.Owner = window;
+				window.Enabled = false;
+			}
 			box.Show();
 		}
 
 		private void Answer(DialogResult result)
 		{
+			Form owner = Owner;
 			Close();
+			if (owner != null)
+				owner.Enabled = !Array.Exists(owner.OwnedForms, f => f != this && f is GTPUMessageBox && !f.IsDisposed);
 			if (_callback != null)
 				_callback(this, new MessageBoxEventArgs(result));
 		}

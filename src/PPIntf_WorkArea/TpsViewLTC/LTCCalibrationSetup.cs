@@ -814,6 +814,12 @@ namespace DRAVEVIO.Robotics.Processes.LTC
               GTPUMessageBox.Show(this, null, tpsRm.GetString("LTC_GENERAL_ERRPROGRAMPOINTERMSG") + "\n" + ex.Message);
             }
 
+            if (!_listeningForRapidExecutionStatuschanged)
+            {
+              _rapid.ExecutionStatusChanged += new DRAVEVIO.Robotics.Controllers.RapidDomain.ExecutionStatusChangedEventHandler(RapidExecutionStatusChanged);
+              _listeningForRapidExecutionStatuschanged = true;
+            }
+
             // Subscribe to LTC__GUI_Finish changes
             try
             {
@@ -1085,6 +1091,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
             }
             else
             {
+              this._upperTextBox.ForeColor = Color.Red;
               this._upperTextBox.Text   = tpsRm.GetString("LTC_CALSETUP_MODEFINISHED_SAVEDATAFAILED_UPPER");
               this._lowerTextBox.Text   = tpsRm.GetString("LTC_CALSETUP_MODEFINISHED_SAVEDATAFAILED_LOWER");
             }
@@ -1099,7 +1106,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
             this._cancelMenuItem.Enabled    = false;
 
             // Log step
-            LTCLog.WriteLog(_sensorName, _calibID, LTCLog.LogType.CalibrationSetupPerformed, "Setup performed");
+            LTCLog.WriteLog(_sensorName, _calibID, saveDataOK ? LTCLog.LogType.CalibrationSetupPerformed : LTCLog.LogType.CalibrationSetupFailed, saveDataOK ? "Setup performed" : "Setup failed");
 
             if (saveDataOK)
             {

@@ -424,10 +424,10 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 			// check if CalibIDs names are lawful according to convention
 			foreach (CfgInstanceInfo i in cii)
 			{
-				if(i.Name.Length < 3 || i.Name.LastIndexOf('_') <= 1)
+				if(i.Name.Length < 3 || i.Name.LastIndexOf('_') < 1)
 				{
 					GTPUMessageBox.Show(this, null, string.Format(_tpsRm.GetString("LTC_STARTVIEW_ILLEGALCALIBIDNAME"), i.Name));
-					break;
+					continue;
 				}
 
 				ListViewItem item = new ListViewItem(i.Name.Substring(0,i.Name.LastIndexOf('_')));

@@ -233,6 +233,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                 }
 
                  //if old calibration is loaded
+                if (functionSuccess)
                 try
                 {
                     LTCLog.WriteLog(_sensorName, _calibID, LTCLog.LogType.OldCalibrationLoaded,

@@ -169,7 +169,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
         /// <returns>String with date and time</returns>
         public static string GetDateAndTime()
         {
-            return DateTime.Now.ToString() + ":" + DateTime.Now.Millisecond + "001";
+            return DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss:fff", CultureInfo.InvariantCulture);
         }
 
 
@@ -707,7 +707,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                     {
                         if (split[1].Substring(0, 2).Equals("1 ") ||
                             split[1].Substring(0, 2).Equals("91") ||
-                            split[1].Substring(0, 2).Equals("92"))
+                            split[1].Substring(0, 2).Equals("11"))
                         {
                             // Accepted i.e. shown in list
                         }
@@ -716,7 +716,8 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                     }
                     else if (CurrentFilter == FilterType.Verifications)
                     {
-                        if (split[1].Substring(0, 2).Equals("2 "))
+                        if (split[1].Substring(0, 2).Equals("2 ") ||
+                            split[1].Substring(0, 2).Equals("12"))
                         {
                             // Accepted i.e. shown in list
                         }
