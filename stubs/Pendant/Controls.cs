@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace DRAVEVIO.Robotics.Tps.Windows.Forms
@@ -164,12 +165,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			// a row picked in the shown list is already shown selected: the rows are not rebuilt under its click
 			_shown.SelectedIndexChanged += delegate
 			{
-				int index = _shown.SelectedIndices.Count == 0 ? -1 : _shown.SelectedIndices[0];
-				if (_showing || index == _selectedIndex)
-					return;
-				_selectedIndex = index;
-				if (SelectedIndexChanged != null)
-					SelectedIndexChanged(this, EventArgs.Empty);
+				if (!_showing)
+					SetSelectedIndex(_shown.SelectedIndices.Count == 0 ? -1 : _shown.SelectedIndices[0], false);
 			};
 			_shown.Click += delegate(object sender, EventArgs e) { OnClick(e); };
 			_shown.DoubleClick += delegate(object sender, EventArgs e) { OnDoubleClick(e); };
@@ -184,16 +181,19 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		public int SelectedIndex
 		{
 			get { return _selectedIndex; }
-			set
-			{
-				int index = value >= 0 && value < _items.Count ? value : -1;
-				if (index == _selectedIndex)
-					return;
-				_selectedIndex = index;
+			set { SetSelectedIndex(value, true); }
+		}
+
+		private void SetSelectedIndex(int value, bool show)
+		{
+			int index = value >= 0 && value < _items.Count ? value : -1;
+			if (index == _selectedIndex)
+				return;
+			_selectedIndex = index;
+			if (show)
 				ShowItems();
-				if (SelectedIndexChanged != null)
-					SelectedIndexChanged(this, EventArgs.Empty);
-			}
+			if (SelectedIndexChanged != null)
+				SelectedIndexChanged(this, EventArgs.Empty);
 		}
 
 		public ListViewItem SelectedItem { get { return _selectedIndex == -1 ? null : _items[_selectedIndex]; } }
@@ -218,10 +218,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		/// <summary>Orders the rows by the first column, with that column's HeaderSorter; equal rows keep their order.</summary>
 		public void Sort()
 		{
-			List<ListViewItem> rows = new List<ListViewItem>(_items);
 			IComparer sorter = _columns.Count > 0 && _columns[0].HeaderSorter != null ? _columns[0].HeaderSorter : StringComparer.Ordinal;
 			ListViewItem selected = SelectedItem;
-			rows.Sort(delegate(ListViewItem a, ListViewItem b) { int c = sorter.Compare(a.Text, b.Text); return c != 0 ? c : _items.IndexOf(a).CompareTo(_items.IndexOf(b)); });
+			// OrderBy is a stable sort
+			List<ListViewItem> rows = _items.OrderBy(row => row.Text, Comparer<string>.Create((a, b) => sorter.Compare(a, b))).ToList();
 			_items.Replace(rows);
 			_selectedIndex = selected == null ? -1 : rows.IndexOf(selected);
 			ShowItems();
