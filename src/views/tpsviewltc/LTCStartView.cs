@@ -104,7 +104,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 				_newCalibIDMenuItems = new MenuItem[NUMBER_OF_CALIBS_PER_SENSOR+1];
 
 				// create menus that is not possible to create in the designer
-				string PROCTypeName;
+				string domainName;
 
 				for(int i=1; i<=NUMBER_OF_CALIBS_PER_SENSOR; i++)
 				{
@@ -133,9 +133,9 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 				myCfg.Dispose();
 				foreach(CfgDomainInfo i in cdi)
 				{
-					PROCTypeName = i.ConfigUrl;
-					PROCTypeName = PROCTypeName.Substring(PROCTypeName.LastIndexOf("/") + 1);
-					if(PROCTypeName.Equals("PROC"))
+					domainName = i.ConfigUrl;
+					domainName = domainName.Substring(domainName.LastIndexOf("/") + 1);
+					if(domainName.Equals("PROC"))
 					{
 						_PROCCfgDomain = new CfgDomain(i);
 						break;
@@ -257,17 +257,13 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 
 				using(RapidData Wobj = _rapid.GetRapidData(taskname, "LTC__" + ID + "_Wobj"))
 				{
-					Pos d1 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Oframe.Trans;
-					if(	d1.ToString().Equals("[0,0,0]"))
+					if(((WobjData)Wobj.Value).Oframe.Trans.ToString().Equals("[0,0,0]"))
 					{
-						Orient d2 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Oframe.Rot;
-						if(d2.ToString().Equals("[1,0,0,0]"))
+						if(((WobjData)Wobj.Value).Oframe.Rot.ToString().Equals("[1,0,0,0]"))
 						{
-							Pos d3 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Uframe.Trans;
-							if(d3.ToString().Equals("[0,0,0]"))
+							if(((WobjData)Wobj.Value).Uframe.Trans.ToString().Equals("[0,0,0]"))
 							{
-								Orient d4 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Uframe.Rot;
-								if(d4.ToString().Equals("[1,0,0,0]"))
+								if(((WobjData)Wobj.Value).Uframe.Rot.ToString().Equals("[1,0,0,0]"))
 								{
 									CalibStatus.CalibrationStatusText = _tpsRm.GetString("LTC_STARTVIEW_STATUS_NOWOBJ");
 									CalibStatus.CalibrationStatusOK = CalibStatusStruct.StatusColor.Red;
@@ -288,8 +284,8 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 			// check if calibrationID indeed has been setup ---------------------------------
 			try
 			{
-				string A = _config.Read("PROC", "SENSOR_CALIB_ID", ID, "HasBeenSetup");
-				if(!A.ToUpper().Equals("TRUE"))
+				string hasBeenSetup = _config.Read("PROC", "SENSOR_CALIB_ID", ID, "HasBeenSetup");
+				if(!hasBeenSetup.ToUpper().Equals("TRUE"))
 				{
 					CalibStatus.CalibrationStatusText = _tpsRm.GetString("LTC_STARTVIEW_STATUS_NOSETUP");
 					CalibStatus.CalibrationStatusOK = CalibStatusStruct.StatusColor.Orange;
@@ -306,8 +302,8 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 			// check if calibrationID indeed has been calibrated ---------------------------------
 			try
 			{
-				string A = _config.Read("PROC", "SENSOR_CALIB_ID", ID, "LastCalibrated");
-				if(A.Equals("") || A.Equals(" "))
+				string lastCalibrated = _config.Read("PROC", "SENSOR_CALIB_ID", ID, "LastCalibrated");
+				if(lastCalibrated.Equals("") || lastCalibrated.Equals(" "))
 				{
 					CalibStatus.CalibrationStatusText = _tpsRm.GetString("LTC_STARTVIEW_STATUS_NOTCALIBRATED");
 					CalibStatus.CalibrationStatusOK = CalibStatusStruct.StatusColor.Orange;
@@ -547,17 +543,13 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 						using(RapidData Wobj = _rapid.GetRapidData(taskname, "LTC__" + _calibrationListView.SelectedItem.SubItems[0].Text + "_" + _calibrationListView.SelectedItem.SubItems[1].Text + "_Wobj"))
 						{
 							workobj_isDefined = true;
-							Pos d1 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Oframe.Trans;
-							if(d1.ToString().Equals("[0,0,0]"))
+							if(((WobjData)Wobj.Value).Oframe.Trans.ToString().Equals("[0,0,0]"))
 							{
-								Orient d2 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Oframe.Rot;
-								if(d2.ToString().Equals("[1,0,0,0]"))
+								if(((WobjData)Wobj.Value).Oframe.Rot.ToString().Equals("[1,0,0,0]"))
 								{
-									Pos d3 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Uframe.Trans;
-									if(d3.ToString().Equals("[0,0,0]"))
+									if(((WobjData)Wobj.Value).Uframe.Trans.ToString().Equals("[0,0,0]"))
 									{
-										Orient d4 = ((DRAVEVIO.Robotics.Controllers.RapidDomain.WobjData)Wobj.Value).Uframe.Rot;
-										if(d4.ToString().Equals("[1,0,0,0]"))
+										if(((WobjData)Wobj.Value).Uframe.Rot.ToString().Equals("[1,0,0,0]"))
 										{
 											workobj_isDefined = false;
 										}
@@ -811,7 +803,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 				return;
 			}
 			bool haveCalibrations = false;
-			for(int i=1;i<=3;i++)
+			for(int i=1;i<=NUMBER_OF_CALIBS_PER_SENSOR;i++)
 			{
 				// get 1.sensorname
 				try
@@ -878,7 +870,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 
 			for(int i=0; i <= NUMBER_OF_CALIBS_PER_SENSOR; i++)
 			{
-				if(sender == (object)_newCalibIDMenuItems[i])
+				if(sender == _newCalibIDMenuItems[i])
 				{
 					_LTCDefineCalibID = new LTCDefineCalibID(_calibrationListView.SelectedItem.SubItems[0].Text, true, i);
 					_LTCDefineCalibID.Closing += new CancelEventHandler(_LTCDefineCalibID_Closing);
@@ -1139,7 +1131,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 					PROCtask = _rapid.GetTask(taskname);
 					module = PROCtask.GetModule("LTC__" + _calibrationListView.SelectedItem.SubItems[0].Text + "Data");
 									
-					((SDKDisposeBase)PROCtask).Dispose();
+					PROCtask.Dispose();
 					PROCtask = null;
 
 					if(module==null)
@@ -1149,7 +1141,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 					else
 					{
 						module.Delete();
-						((SDKDisposeBase)module).Dispose();
+						module.Dispose();
 						module = null;
 					}
 
