@@ -317,7 +317,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
             {
                 // Load correct log file
                 string tmp = "";
-                string tmp2 = "";
+                string newLogPost = "";
                 int maxSeqNo = 0;
 
                 // Make the log file available
@@ -384,17 +384,17 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                     tmp = (++maxSeqNo).ToString();
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[0], COLUMNS[0].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[0], COLUMNS[0].Length) - tmp.Length);
-                    tmp2 = tmp + '\t';
+                    newLogPost = tmp + '\t';
                     // -- Type code
-                    tmp = ((int)logType).GetHashCode().ToString();
+                    tmp = ((int)logType).ToString();
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[1], COLUMNS[1].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[1], COLUMNS[1].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
                     // -- Description
                     tmp = logType.ToString();
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[2], COLUMNS[2].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[2], COLUMNS[2].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
 
                     // -- Title
                     if (title != null)
@@ -402,65 +402,65 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                     else tmp = "";
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[3], COLUMNS[3].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[3], COLUMNS[3].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
                     // -- Date
                     tmp = GetDateAndTime();
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[4], COLUMNS[4].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[4], COLUMNS[4].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
                     // -- Status
                     if (status != null)
                         tmp = status;
                     else tmp = "";
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[5], COLUMNS[5].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[5], COLUMNS[5].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
                     // -- Number of measurements
                     if (numberOfMeasurements != null)
                         tmp = numberOfMeasurements;
                     else tmp = "";
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[6], COLUMNS[6].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[6], COLUMNS[6].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
                     // -- Desired precision
                     if (desiredPrecision != null)
                         tmp = desiredPrecision;
                     else tmp = "";
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[7], COLUMNS[7].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[7], COLUMNS[7].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
                     // -- Precision
                     if (precision != null)
                         tmp = precision;
                     else tmp = "";
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[8], COLUMNS[8].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[8], COLUMNS[8].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
                     // -- StandOff
                     if (standOff != null)
                         tmp = standOff;
                     else tmp = "";
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[9], COLUMNS[9].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[9], COLUMNS[9].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
                     // -- LookAhead
                     if (lookAhead != null)
                         tmp = lookAhead;
                     else tmp = "";
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[10], COLUMNS[10].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[10], COLUMNS[10].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
                     // -- Pose
                     if (matrix != null)
                         tmp = matrix;
                     else tmp = "";
                     if (tmp.Length < Math.Max(COLUMNS_VALUE_WIDTH[11], COLUMNS[11].Length))
                         tmp += new string(' ', Math.Max(COLUMNS_VALUE_WIDTH[11], COLUMNS[11].Length) - tmp.Length);
-                    tmp2 += tmp + '\t';
+                    newLogPost += tmp + '\t';
                     // -- Sensor tool name
                     if (sensorTool != null)
-                        tmp2 += sensorTool + '\t';
-                    else tmp2 += '\t';
+                        newLogPost += sensorTool + '\t';
+                    else newLogPost += '\t';
 
                     // Import old log an write new log with help of temp files
                     using (StreamReader oldLogReader2 = new StreamReader(new FileStream(TMP_LOG_FILE_PATH + ".old", FileMode.Open)))
@@ -468,7 +468,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                         using (StreamWriter newLogWriter = new StreamWriter(new FileStream(TMP_LOG_FILE_PATH + ".new", FileMode.Create)))
                         {
 
-                            bool first = false;
+                            bool startOfLogMessagesFound = false;
                             int count = MAX_NUMBER_OF_POSTS_IN_LOG + 9; // amount added for the header lines
                             while (true)
                             {
@@ -477,7 +477,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                                 if (tmp == null || count == MAX_NUMBER_OF_POSTS_IN_LOG)
                                 {
                                     newLogWriter.Flush();
-                                    if (first == true) // Normal condition
+                                    if (startOfLogMessagesFound == true) // Normal condition
                                         break;
                                     else throw new Exception(rm.GetString("LTC_LOG_ERRFINDSTARTOFLOGMSGS")); // Strat of log messages not found
                                 }
@@ -490,14 +490,14 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                                     // - Copy the columns line
                                     newLogWriter.WriteLine(oldLogReader2.ReadLine());
 
-                                    newLogWriter.WriteLine(tmp2);
-                                    first = true;
+                                    newLogWriter.WriteLine(newLogPost);
+                                    startOfLogMessagesFound = true;
                                     count = 1;
                                 }
                                 else
                                 {
                                     newLogWriter.WriteLine(tmp);
-                                    if (first)
+                                    if (startOfLogMessagesFound)
                                         count++;
                                 }
 
@@ -545,8 +545,8 @@ namespace DRAVEVIO.Robotics.Processes.LTC
         public static CalibrationStruct[] GetAllCalibrations(string sensorName, string calibID)
         {
             List<CalibrationStruct> rv = new List<CalibrationStruct>();
-            CalibrationStruct temp;
-            string tmp3;
+            CalibrationStruct calibration;
+            string line;
             char[] trimChars =  { ' ', '\t' };
 
             try
@@ -581,58 +581,58 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                 {
                     do
                     {
-                        tmp3 = logStream.ReadLine();
-                        if (tmp3 == null)
+                        line = logStream.ReadLine();
+                        if (line == null)
                         {
                             return null;
                         }
 
-                    } while (!tmp3.Equals(_startOfLogMessages));
+                    } while (!line.Equals(_startOfLogMessages));
 
 
-                    tmp3 = logStream.ReadLine();
+                    line = logStream.ReadLine();
                     while (true)
                     {
-                        tmp3 = logStream.ReadLine();
-                        if (tmp3 == null)
+                        line = logStream.ReadLine();
+                        if (line == null)
                         {
                             break;
                         }
 
-                        string[] temp2 = tmp3.Split('\t');
+                        string[] columns = line.Split('\t');
 
-                        if (temp2[1].Substring(0, 2).Equals("1 "))
+                        if (columns[1].Substring(0, 2).Equals("1 "))
                         {
                             // Create object
-                            temp = new CalibrationStruct();
+                            calibration = new CalibrationStruct();
 
                             // - Log type
-                            temp.LogPostType = (LogType)int.Parse(temp2[1].TrimEnd(trimChars), CultureInfo.InvariantCulture);
+                            calibration.LogPostType = (LogType)int.Parse(columns[1].TrimEnd(trimChars), CultureInfo.InvariantCulture);
 
                             // - Title
-                            temp.Title = temp2[3].TrimEnd(trimChars);
+                            calibration.Title = columns[3].TrimEnd(trimChars);
 
                             // - Date and Time
-                            temp.DateAndTime = temp2[4].TrimEnd(trimChars);
+                            calibration.DateAndTime = columns[4].TrimEnd(trimChars);
 
                             // - Status
-                            temp.Status = temp2[5].TrimEnd(trimChars);
+                            calibration.Status = columns[5].TrimEnd(trimChars);
 
-                            temp.NumberOfMeasurements = temp2[6].TrimEnd(trimChars);
-                            temp.DesiredPrecision = temp2[7].TrimEnd(trimChars);
-                            temp.PrecisionPos = temp2[8].TrimEnd(trimChars);
+                            calibration.NumberOfMeasurements = columns[6].TrimEnd(trimChars);
+                            calibration.DesiredPrecision = columns[7].TrimEnd(trimChars);
+                            calibration.PrecisionPos = columns[8].TrimEnd(trimChars);
 
-                            temp.StandOffPos = temp2[9].TrimEnd(trimChars);
-                            temp.LookAhead = temp2[10].TrimEnd(trimChars);
+                            calibration.StandOffPos = columns[9].TrimEnd(trimChars);
+                            calibration.LookAhead = columns[10].TrimEnd(trimChars);
 
                             // - Matrix/Pose
-                            temp.CalibrationPose = temp2[11].TrimEnd(trimChars);
+                            calibration.CalibrationPose = columns[11].TrimEnd(trimChars);
 
                             // - SensorTool
-                            temp.SensorTool = temp2[12].TrimEnd(trimChars);
+                            calibration.SensorTool = columns[12].TrimEnd(trimChars);
 
                             // Add to list
-                            rv.Add(temp);
+                            rv.Add(calibration);
                         }
 
                     }
@@ -728,13 +728,13 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                     }
 
                     // Create log post
-                    ListViewItem tempList = new ListViewItem(split[3]);
-                    tempList.SubItems.Add(split[4].Substring(0, 19));
+                    ListViewItem listItem = new ListViewItem(split[3]);
+                    listItem.SubItems.Add(split[4].Substring(0, 19));
 
 
 
                     // Insert into list
-                    _logListView.Items.Insert(_logListView.Items.Count, tempList);
+                    _logListView.Items.Insert(_logListView.Items.Count, listItem);
 
                 }
                 logFileStreamReader.Close();
@@ -795,7 +795,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                 tmpRead = logReader.ReadLine();
 
                 // Find log post
-                string[] strArray;
+                string[] columns;
                 do
                 {
                     tmpRead = logReader.ReadLine();
@@ -806,18 +806,18 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                         logReader.Close();
                         return;
                     }
-                    strArray = tmpRead.Split('\t');
+                    columns = tmpRead.Split('\t');
                 }
-                while (!strArray[4].Substring(0, 19).Equals(_logListView.SelectedItem.SubItems[1].Text.Substring(0, 19)));
+                while (!columns[4].Substring(0, 19).Equals(_logListView.SelectedItem.SubItems[1].Text.Substring(0, 19)));
 
-                // log post found and in strArray, separate each column with name, unit and new line
+                // log post found and in columns, separate each column with name, unit and new line
                 string tmp = "";
                 for (int i = 0; i < COLUMNS.Length; i++)
                 {
 
                     tmp += COLUMNS[i] +
                         ": " +
-                        strArray[i].TrimEnd(trimChars) +
+                        columns[i].TrimEnd(trimChars) +
                         " " + COLUMN_UNITS[i] +
                         "\n\n";
                 }
@@ -851,8 +851,8 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 
                         // Make the log file available
                         string folderPath = fs.GetEnvironmentVariableValue("HOME") + "/LTC/";
-                        if (File.Exists("/Temp/LTC__tmplog.log"))
-                            File.Delete("/Temp/LTC__tmplog.log");
+                        if (File.Exists(TMP_LOG_FILE_PATH))
+                            File.Delete(TMP_LOG_FILE_PATH);
                         fs.GetFile(folderPath + "LTC__" + sensorName + "_" + calibID + ".log", TMP_LOG_FILE_PATH);
                     }
                 }
@@ -875,7 +875,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
    "DRAVEVIO.Robotics.Processes.LTC.Resources.strings", TafAssembly.Load("FlexPendantLTCTexts.dll"));
 
 
-            if (!File.Exists("/Temp/LTC__tmplog.log"))
+            if (!File.Exists(TMP_LOG_FILE_PATH))
                 throw new Exception(rm.GetString("LTC_LOG_ERRSAVELOGTMPFILENOTEXISTS"));
 
 
