@@ -212,8 +212,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
          }
          try
          {
-            string id = "LTC__" + _sensAndCalibID + "_Wobj";
-            using ( RapidData rd = _rapid.GetRapidData(ltcTask,moduleName,id) )
+            using ( RapidData rd = _rapid.GetRapidData(ltcTask,moduleName,"LTC__" + _sensAndCalibID + "_Wobj") )
             {
                item.SubItems[1].Text = rd.Value.ToString();
             }
@@ -257,8 +256,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
          item.SubItems.Add(new ListViewSubItem());
          try
          {
-            string var = "LTC__" + _sensAndCalibID + "_Precision";
-            using (RapidData rd = _rapid.GetRapidData(ltcTask, moduleName, var))
+            using (RapidData rd = _rapid.GetRapidData(ltcTask, moduleName, "LTC__" + _sensAndCalibID + "_Precision"))
             {
                lStr = LTCCommonService.TruncateDecimals(rd.Value.ToString(), 4);
             }
@@ -341,8 +339,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
          item.SubItems.Add(new ListViewSubItem());
          try
          {
-            string standOff = "LTC__" + _sensAndCalibID + "_CalPos";
-            using (RapidData rd = _rapid.GetRapidData(ltcTask, moduleName, standOff))
+            using (RapidData rd = _rapid.GetRapidData(ltcTask, moduleName, "LTC__" + _sensAndCalibID + "_CalPos"))
             {
                Pos pos = new Pos();
                pos.FillFromString(rd.Value.ToString());
@@ -378,8 +375,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
          item.SubItems.Add(new ListViewSubItem());
          try
          {
-            string calPose = "LTC__" + _sensAndCalibID + "_CalPose";
-            using (RapidData rd = _rapid.GetRapidData(ltcTask, moduleName, calPose))
+            using (RapidData rd = _rapid.GetRapidData(ltcTask, moduleName, "LTC__" + _sensAndCalibID + "_CalPose"))
             {
                item.SubItems[1].Text = rd.Value.ToString();
             }

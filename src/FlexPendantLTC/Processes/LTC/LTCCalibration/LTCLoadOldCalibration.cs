@@ -166,7 +166,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                 {
                     using (DRAVEVIO.Robotics.Controllers.ConfigurationDomain.ConfigurationDatabase configDB = ctrl.Configuration)
                     {
-                        using (DRAVEVIO.Robotics.Controllers.RapidDomain.Rapid rapidVar = ctrl.Rapid)
+                        using (DRAVEVIO.Robotics.Controllers.RapidDomain.Rapid rapid = ctrl.Rapid)
                         {
                             string completeName = _sensorName + "_" + _calibID;
 
@@ -200,13 +200,13 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 
                                 string completeModulename = "LTC__" + _sensorName + "Data";
 
-                                using (rapidData = rapidVar.GetRapidData(completeTaskname, completeModulename, "LTC__" + completeName + "_precision"))
+                                using (rapidData = rapid.GetRapidData(completeTaskname, completeModulename, "LTC__" + completeName + "_precision"))
                                 {
                                     DRAVEVIO.Robotics.Controllers.RapidDomain.Pos pos = (DRAVEVIO.Robotics.Controllers.RapidDomain.Pos)rapidData.Value;
                                     pos.FillFromString(_calibrations[_listView.SelectedIndex].PrecisionPos);
                                     rapidData.Value = pos;
                                 }
-                                using (rapidData = rapidVar.GetRapidData(completeTaskname, completeModulename, "LTC__" + completeName + "_CalPos"))
+                                using (rapidData = rapid.GetRapidData(completeTaskname, completeModulename, "LTC__" + completeName + "_CalPos"))
                                 {
                                     DRAVEVIO.Robotics.Controllers.RapidDomain.Pos pos = (DRAVEVIO.Robotics.Controllers.RapidDomain.Pos)rapidData.Value;
                                     pos.X = 0;
@@ -214,7 +214,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                                     pos.Z = float.Parse(_calibrations[_listView.SelectedIndex].StandOffPos, CultureInfo.InvariantCulture);
                                     rapidData.Value = pos;
                                 }
-                                using (rapidData = rapidVar.GetRapidData(completeTaskname, completeModulename, "LTC__" + completeName + "_CalPose"))
+                                using (rapidData = rapid.GetRapidData(completeTaskname, completeModulename, "LTC__" + completeName + "_CalPose"))
                                 {
                                     DRAVEVIO.Robotics.Controllers.RapidDomain.Pose pose = (DRAVEVIO.Robotics.Controllers.RapidDomain.Pose)rapidData.Value;
                                     pose.FillFromString(_calibrations[_listView.SelectedIndex].CalibrationPose);
