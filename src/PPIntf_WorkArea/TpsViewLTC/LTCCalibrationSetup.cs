@@ -137,7 +137,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
           using (rdata = _task.GetRapidData(new String[]{_NameOfTmpDataModule, "LTC__Tmp_SenName"}))
           {
             DRAVEVIO.Robotics.Controllers.RapidDomain.IRapidData iRD = rdata.Value;
-            iRD.FillFromString((String)sensorName);
+            iRD.FillFromString(sensorName);
             rdata.Value = iRD;
           }
 
@@ -145,7 +145,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
           using (rdata = _task.GetRapidData(new String[]{_NameOfTmpDataModule, "LTC__Tmp_CalibID"}))
           {
             DRAVEVIO.Robotics.Controllers.RapidDomain.IRapidData iRD = rdata.Value;
-            iRD.FillFromString((String)calibID);
+            iRD.FillFromString(calibID);
             rdata.Value = iRD;
           }
         }
@@ -1677,7 +1677,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
       if (e.DialogResult != DialogResult.OK)
         return;
 
-      object view = new object();
+      object view;
       _launchService.LaunchView(FpStandardView.ProgramEditor, null, false, out view);
     }
 
