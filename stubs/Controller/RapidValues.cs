@@ -239,7 +239,7 @@ namespace DRAVEVIO.Robotics.Controllers.RapidDomain
             foreach (string p in Split(s, count))
             {
                 if (sb.Length > 1) sb.Append(',');
-                sb.Append(Format((float)ParseNum(p)));
+                sb.Append(Format(ParseNum(p)));
             }
             return sb.Append(']').ToString();
         }

@@ -89,8 +89,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					button.Left = left;
 					left += button.Width;
 				}
-				MenuItem pressed = item;
-				button.Click += delegate { Press(pressed, button); };
+				button.Click += delegate { Press(item, button); };
 				_commandBar.Controls.Add(button);
 			}
 		}
@@ -107,11 +106,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			{
 				System.Windows.Forms.MenuItem shown = new System.Windows.Forms.MenuItem(sub.Text);
 				shown.Enabled = sub.Enabled;
-				MenuItem target = sub;
-				shown.Click += delegate { target.PerformClick(); };
+				shown.Click += delegate { sub.PerformClick(); };
 				popup.MenuItems.Add(shown);
 			}
-			popup.Show(button, new Point(0, 0));
+			popup.Show(button, Point.Empty);
 		}
 	}
 
