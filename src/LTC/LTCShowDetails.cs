@@ -32,11 +32,8 @@ namespace DRAVEVIO.Robotics.Processes.LTC
       private string _sensorType;
 
       private Controller              _ctrl;
-      // DRAVEVIO.Robotics.Controllers.Controller
       private ConfigurationDatabase   _config;
-      // DRAVEVIO.Robotics.Controllers.ConfigurationDomain.ConfigurationDatabase
       private Rapid                   _rapid;
-      // DRAVEVIO.Robotics.Controllers.RapidDomain.Rapid
       private TpsResourceManager _tpsRm = new TpsResourceManager("DRAVEVIO.Robotics.Processes.LTC.Resources.strings", TafAssembly.Load("FlexPendantLTCTexts.dll"));
       private MenuItem _axisHelpMenuItem;
 
