@@ -171,7 +171,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
         // Get the GUI_Finish data, this needs to be done when the setups are loaded
         try
         {
-          _ltc__GUI_Finish = _rapid.GetRapidData(_task.Name, "LTC__tmpData", "LTC__GUI_Finish");
+          _ltc__GUI_Finish = _rapid.GetRapidData(_task.Name, _NameOfTmpDataModule, "LTC__GUI_Finish");
           Num tmpD = (Num)_ltc__GUI_Finish.Value;
           tmpD.FillFromNum(0);
           _ltc__GUI_Finish.Value = tmpD;
@@ -793,7 +793,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
             try
             {
               if (_ltc__GUI_Finish == null)
-                _ltc__GUI_Finish = _rapid.GetRapidData(_task.Name, "LTC__tmpData", "LTC__GUI_Finish");
+                _ltc__GUI_Finish = _rapid.GetRapidData(_task.Name, _NameOfTmpDataModule, "LTC__GUI_Finish");
 
               Num tmpD = (Num)_ltc__GUI_Finish.Value;
               tmpD.FillFromNum(0.0);
@@ -939,7 +939,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
             try
             {
               if (_ltc__GUI_Finish == null)
-                _ltc__GUI_Finish = _rapid.GetRapidData(_task.Name, "LTC__tmpData", "LTC__GUI_Finish");
+                _ltc__GUI_Finish = _rapid.GetRapidData(_task.Name, _NameOfTmpDataModule, "LTC__GUI_Finish");
 
               Num tmpD = (Num)_ltc__GUI_Finish.Value;
               tmpD.FillFromNum(0.0);
@@ -1540,7 +1540,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 
           try
           {
-            using (rd = _task.GetRapidData("LTC__tmpData", "LTC__Tmp_LookAhead"))
+            using (rd = _task.GetRapidData(_NameOfTmpDataModule, "LTC__Tmp_LookAhead"))
             {
               if (rd == null)
               {
