@@ -108,6 +108,8 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 		{
 			using (Pendant pendant = new Pendant())
 			{
+				while (DateTime.Now.Millisecond > 400) // the posts in one second
+					Thread.Sleep(10);
 				LTCLog.WriteLog("S1", "1", LTCLog.LogType.WobjModified);
 				LTCLog.WriteLog("S1", "1", LTCLog.LogType.VerificationPerformed, "Verification");
 				Log(LTCLog.LogType.CalibrationPerformed, "Calibration");
@@ -125,6 +127,10 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 				Assert.Contains("Opt TCP Stand Off: 25.6789 mm\n", post.Text);
 				Press(log, Close);
 				Assert.True(list.Visible);
+				Tap(list, 1);
+				Tap(list, 1);
+				Assert.Contains("Title: Verification \n", post.Text);
+				Press(log, Close);
 
 				TpsLabel filter = Control<TpsLabel>(log, l => l.Location.X == 250);
 				Press(log, Text("LTC_LOG_FILTER"), Text("LTC_LOG_FILTER_VERIFICATIONS"));
@@ -322,6 +328,40 @@ namespace DRAVEVIO.Robotics.Processes.LTC.Tests
 				Action(view, "LTC_STARTVIEW_MENU_LOADOLDCALIBRATION");
 				Assert.Equal(Text("LTC_LOADCAL_NOCALS_TXT"), Answer("OK"));
 				Assert.Empty(Control<ListView>(pendant.View<LTCLoadOldCalibration>()).Items);
+			}
+		}
+
+		[Fact]
+		public void SaysSoWhenAPostInTheLogIsDamaged()
+		{
+			using (Pendant pendant = new Pendant())
+			{
+				Log(LTCLog.LogType.CalibrationPerformed, "Calibration");
+				Log(LTCLog.LogType.VerificationPerformed, "Verification");
+				string[] lines = File.ReadAllLines(LogFile());
+				lines[8] = string.Join("\t", lines[8].Split('\t').Take(6)); // cut after its status
+				string[] columns = lines[9].Split('\t');
+				columns[4] = "1/2/2026 3:04";
+				lines[9] = string.Join("\t", columns);
+				File.WriteAllLines(LogFile(), lines);
+
+				LTCStartView view = Open(pendant);
+				Action(view, "LTC_STARTVIEW_MENU_SHOWLOG");
+				Assert.StartsWith(Text("LTC_LOG_ERRREADLOGFILE"), Answer("OK"));
+				LTCLog log = pendant.View<LTCLog>();
+				ListView list = Control<ListView>(log);
+				Assert.Equal(new[] { "Verification" }, Titles(list));
+				Tap(list, 0);
+				Tap(list, 0);
+				Assert.StartsWith(Text("LTC_LOG_ERRREADLOGFILE"), Answer("OK"));
+				Assert.StartsWith(Text("LTC_LOG_ERRREADLOGFILE"), Control<TextBox>(log).Text);
+				Press(log, Close);
+				Answer("OK");
+				Press(log, Close);
+
+				Select(Control<ListView>(view), "S1", "1");
+				Action(view, "LTC_STARTVIEW_MENU_LOADOLDCALIBRATION");
+				Assert.StartsWith(Text("LTC_LOADCAL_ERRGETCALS_TXT"), Answer("OK"));
 			}
 		}
 	}

@@ -1334,7 +1334,11 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 
         }
       }
-      catch (System.Exception){}
+      catch (System.Exception ex)
+      {
+        GTPUMessageBox.Show(this, null, tpsRm.GetString("LTC_CALSETUP_MODPOS_ERROR") + "\n" + ex.Message);
+        return;
+      }
 
       if (CurrentSetupStep == SetupSteps._1_Fast2Plate)
       {

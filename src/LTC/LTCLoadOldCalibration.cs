@@ -56,8 +56,14 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                 _cancelMenuItem.Click += new EventHandler(_cancelMenuItem_Click);
                 _showDetailsMenuItem.Click += new EventHandler(_detailsMenuItem_Click);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                GTPUMessageBox.Show(this,
+                    null,
+                    _tpsRm.GetString("LTC_LOADCAL_ERRGETCALS_TXT") + " " + ex.Message,
+                    _tpsRm.GetString("LTC_LOADCAL_ERRGETCALS_TITLE"),
+                    MessageBoxIcon.Warning,
+                    MessageBoxButtons.OK);
                 this.DialogResult = DialogResult.None;
                 this.CloseMe();
             }

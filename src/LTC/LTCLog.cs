@@ -126,8 +126,9 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                 CurrentFilter = FilterType.All;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                GTPUMessageBox.Show(this, null, _tpsRm.GetString("LTC_LOG_ERRREADLOGFILE") + ex.Message);
                 DialogResult = System.Windows.Forms.DialogResult.None;
                 CloseMe();
             }
@@ -730,6 +731,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                     // Create log post
                     ListViewItem listItem = new ListViewItem(split[3]);
                     listItem.SubItems.Add(split[4].Substring(0, 19));
+                    listItem.Tag = split[0];
 
 
 
@@ -741,6 +743,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
             }
             catch (Exception ex)
             {
+                GTPUMessageBox.Show(this, null, _tpsRm.GetString("LTC_LOG_ERRREADLOGFILE") + ex.Message);
                 try
                 {
                     logFileStreamReader.Close();
@@ -808,7 +811,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                     }
                     columns = tmpRead.Split('\t');
                 }
-                while (!columns[4].Substring(0, 19).Equals(_logListView.SelectedItem.SubItems[1].Text.Substring(0, 19)));
+                while (!columns[0].Equals(_logListView.SelectedItem.Tag));
 
                 // log post found and in columns, separate each column with name, unit and new line
                 string tmp = "";
@@ -827,6 +830,8 @@ namespace DRAVEVIO.Robotics.Processes.LTC
             }
             catch (Exception ex)
             {
+                _logTextTextBox.Text = _tpsRm.GetString("LTC_LOG_ERRREADLOGFILE") + ex.Message;
+                GTPUMessageBox.Show(this, null, _logTextTextBox.Text);
                 try
                 {
                     logReader.Close();
@@ -890,10 +895,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
                         // Make the log file available
                         string folderPath = fs.GetEnvironmentVariableValue("HOME") + "/LTC/";
                         string fileName = folderPath + "LTC__" + sensorName + "_" + calibID + ".log";
-                        if (fs.Exists(fileName))
-                            fs.RemoveFile(fileName);
-
-                        fs.PutFile(TMP_LOG_FILE_PATH, fileName);
+                        fs.PutFile(TMP_LOG_FILE_PATH, fileName, true);
                     }
                 }
 

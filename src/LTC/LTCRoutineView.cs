@@ -237,7 +237,7 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 
 			try
 			{
-				if (disposing)
+				if (disposing && _startMenuItem != null)
 				{
 					_startMenuItem.Click -= new EventHandler(_startMenuItem_Click);
 					_closeMenuItem.Click -= new EventHandler(_closeMenuItem_Click);

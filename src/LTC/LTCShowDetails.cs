@@ -71,8 +71,9 @@ namespace DRAVEVIO.Robotics.Processes.LTC
             _axisHelpMenuItem.Click += new EventHandler(_axisHelpMenuItem_Click);
             _closeMenuItem.Click += new EventHandler(_closeMenuItem_Click);
          }
-         catch (Exception)
+         catch (Exception ex)
          {
+            GTPUMessageBox.Show(this,null,ex.Message, _tpsRm.GetString( "LTC_GENERAL_ERROR"),System.Windows.Forms.MessageBoxIcon.Asterisk,System.Windows.Forms.MessageBoxButtons.OK);
             DialogResult = System.Windows.Forms.DialogResult.None;
             CloseMe();
           }

@@ -1148,6 +1148,8 @@ namespace DRAVEVIO.Robotics.Processes.LTC
 				}
 				catch (Exception) 
 				{
+					if(PROCtask != null)
+						PROCtask.Dispose();
 					GTPUMessageBox.Show(this, null, _tpsRm.GetString("LTC_STARTVIEW_DELETE_ERRUNLOADDATAMODULE"));
 				}
 

@@ -44,11 +44,11 @@ namespace DRAVEVIO.Robotics.Controllers.FileSystemDomain
             File.Copy(controllerPath, localPath, true);
         }
 
-        /// <summary>Copies a local file to a controller path, overwriting.</summary>
-        public void PutFile(string localPath, string controllerPath)
+        /// <summary>Copies a local file to a controller path, overwriting unless overwrite is false.</summary>
+        public void PutFile(string localPath, string controllerPath, bool overwrite = true)
         {
             if (!File.Exists(localPath)) throw new FileNotFoundException("No such file: " + localPath, localPath);
-            File.Copy(localPath, controllerPath, true);
+            File.Copy(localPath, controllerPath, overwrite);
         }
     }
 }

@@ -126,6 +126,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
 		public string Text { get { return _subItems[0].Text; } set { _subItems[0].Text = value; } }
 		public ListViewSubItemCollection SubItems { get { return _subItems; } }
+		public object Tag { get; set; }
 	}
 
 	public class ListViewSubItemCollection : Collection<ListViewSubItem>
